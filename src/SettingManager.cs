@@ -36,13 +36,13 @@ public class SettingManager : MonoBehaviour {
 
 		GameObject myPanel = this.transform.Find( "SettingPanel" ).gameObject;
         myPanel.GetComponent<Image>().sprite = GameSpriteProvider.GetPlane();
-        Sprite myToggleImage = GameSpriteProvider.GetToggle();
+        Sprite[] myToggleImage = GameSpriteProvider.GetToggle();
         UiSpriteUtil.SetupTogglesT( myPanel.transform, myToggleImage );
 
         //音量設定
         myAudioPanel.GetComponent<Image>().sprite = myUiFrame;
         myAudioPanel.transform.Find( "AudioLabel" ).GetComponent<Image>().sprite = GameSpriteProvider.GetAudioLabel();
-        Sprite mySliderImage = GameSpriteProvider.GetSlider();
+        Sprite[] mySliderImage = GameSpriteProvider.GetSlider();
         GameObject myAudioVolumeSlider = myAudioPanel.transform.Find( "AudioVolumeSlider" ).gameObject;
 		UiSpriteUtil.SetupSliderT( myAudioVolumeSlider.transform, mySliderImage );
 		// The audio, window-size and cube-face components are expected on this same GameObject,
