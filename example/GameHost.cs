@@ -151,6 +151,8 @@ public class GameHost {
 		float xValue = Number(theArguments.Substring(xSpace + 1));
 		if (!(FindOrFail(theArguments.Substring(0, xSpace)).GetComponent<Slider>() is Slider)) { throw new ArgumentException("not a slider"); }
 		if (!(Usable(theArguments.Substring(0, xSpace)) is Slider xSlider)) { return; }
+		// The panels lie at the window's top left corner, off the board, so the press reaches no cube.
+		Engine.SetPointer(new Vector3(1f, Screen.height - 1f));
 		Engine.PressMouseButton(0);
 		Engine.Step();
 		xSlider.value = xValue;
