@@ -97,7 +97,8 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// OnDestroy for every live component, PlayerPrefs written, and the engine's state cleared.
+		/// OnDestroy for every live component, PlayerPrefs written, and the engine's state cleared, the
+		/// window's size too.
 		/// </summary>
 		public static void Unload() {
 			foreach (var xBehaviour in itsBehaviours) {
@@ -112,6 +113,7 @@ namespace UnityEngine {
 			itsPlayed.Clear();
 			PlayerPrefs.Save();
 			Input.Reset();
+			Screen.Reset();
 			Time.itsTime = 0;
 			Time.itsFrameCount = 0;
 			quitRequested = false;

@@ -172,11 +172,7 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
-		private static System.Random itsRandom = new System.Random();
-
-		public static void InitState(int theSeed) {
-			itsRandom = new System.Random(theSeed);
-		}
+		private static readonly System.Random itsRandom = new System.Random();
 
 		/// <summary>
 		/// A value from theMin up to theMax.

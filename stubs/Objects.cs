@@ -69,8 +69,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public GameObject gameObject => this;
-
 		public bool activeSelf => itsActiveSelf;
 
 		public bool activeInHierarchy => itsActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);

@@ -49,14 +49,13 @@ namespace UnityEngine {
 	public class Sprite : Object {
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Vector4 border { get; private set; }
 
 		public static Sprite Create(Texture2D theTexture, Rect theRect, Vector2 thePivot, float thePixelsPerUnit, uint theExtrude, SpriteMeshType theMeshType) {
 			return Create(theTexture, theRect, thePivot, thePixelsPerUnit, theExtrude, theMeshType, new Vector4());
 		}
 
 		public static Sprite Create(Texture2D theTexture, Rect theRect, Vector2 thePivot, float thePixelsPerUnit, uint theExtrude, SpriteMeshType theMeshType, Vector4 theBorder) {
-			return new Sprite { texture = theTexture, rect = theRect, border = theBorder };
+			return new Sprite { texture = theTexture, rect = theRect };
 		}
 
 		public override string ToString() {

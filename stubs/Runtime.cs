@@ -39,6 +39,10 @@ namespace UnityEngine {
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 720;
 
+		internal static void Reset() {
+			SetResolution(1280, 720, false);
+		}
+
 		public static void SetResolution(int theWidth, int theHeight, bool theFullScreen) {
 			width = theWidth;
 			height = theHeight;
@@ -109,10 +113,8 @@ namespace UnityEngine {
 	}
 
 	public class AudioClip : Object {
-		public int samples { get; private set; }
-
 		public static AudioClip Create(string theName, int theSamples, int theChannels, int theFrequency, bool theStream) {
-			return new AudioClip { name = theName, samples = theSamples };
+			return new AudioClip { name = theName };
 		}
 	}
 
