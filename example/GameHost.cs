@@ -186,7 +186,7 @@ public class GameHost {
 		}
 	}
 
-	public static string Describe(GameObject theObject) {
+	private static string Describe(GameObject theObject) {
 		var xParts = new List<string>();
 		Transform xTransform = theObject.transform;
 		if (xTransform is RectTransform xRect) {
