@@ -181,10 +181,7 @@ namespace UnityEngine {
 
 		public Vector3 localEulerAngles { get; set; }
 
-		public Transform parent {
-			get => itsParent;
-			set => SetParent(value);
-		}
+		public Transform parent => itsParent;
 
 		public void SetParent(Transform theParent) {
 			itsParent?.itsChildren.Remove(this);

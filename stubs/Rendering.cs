@@ -142,11 +142,11 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// The view looks straight down: a screen point is a world point on x and z, at pixelsPerUnit
-	/// pixels a unit, with the screen's middle over the world's origin.
+	/// The view looks straight down: a screen point is a world point on x and z, at 40 pixels a
+	/// unit, with the screen's middle over the world's origin.
 	/// </summary>
 	public class Camera : Behaviour {
-		public const float pixelsPerUnit = 40f;
+		private const float itsPixelsPerUnit = 40f;
 		private const float itsHeight = 100f;
 
 		public Color backgroundColor { get; set; }
@@ -166,11 +166,11 @@ namespace UnityEngine {
 		}
 
 		public Ray ScreenPointToRay(Vector3 thePoint) {
-			return new Ray(new Vector3((thePoint.x - Screen.width / 2f) / pixelsPerUnit, itsHeight, (thePoint.y - Screen.height / 2f) / pixelsPerUnit), new Vector3(0f, -1f, 0f));
+			return new Ray(new Vector3((thePoint.x - Screen.width / 2f) / itsPixelsPerUnit, itsHeight, (thePoint.y - Screen.height / 2f) / itsPixelsPerUnit), new Vector3(0f, -1f, 0f));
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 thePoint) {
-			return new Vector3(thePoint.x * pixelsPerUnit + Screen.width / 2f, thePoint.z * pixelsPerUnit + Screen.height / 2f, itsHeight - thePoint.y);
+			return new Vector3(thePoint.x * itsPixelsPerUnit + Screen.width / 2f, thePoint.z * itsPixelsPerUnit + Screen.height / 2f, itsHeight - thePoint.y);
 		}
 	}
 }

@@ -63,16 +63,16 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// Kept in the file at path (one "key, type, value" line each, tab-separated), read by Open and
+	/// Kept in the file Open names (one "key, type, value" line each, tab-separated), read by Open and
 	/// written by Save and when the scene is unloaded.
 	/// </summary>
 	public static class PlayerPrefs {
 		private static readonly Dictionary<string, object> itsValues = new Dictionary<string, object>();
 
-		public static string path { get; private set; }
+		private static string itsPath;
 
 		public static void Open(string thePath) {
-			path = thePath;
+			itsPath = thePath;
 			itsValues.Clear();
 			if (!File.Exists(thePath)) { return; }
 			foreach (var xLine in File.ReadAllLines(thePath)) {
@@ -87,12 +87,12 @@ namespace UnityEngine {
 		}
 
 		public static void Save() {
-			if (path == null) { return; }
+			if (itsPath == null) { return; }
 			var xLines = new List<string>();
 			foreach (var xPair in itsValues) {
 				xLines.Add(xPair.Key + "\t" + (xPair.Value is int ? "int" : "string") + "\t" + Convert.ToString(xPair.Value, CultureInfo.InvariantCulture));
 			}
-			File.WriteAllLines(path, xLines);
+			File.WriteAllLines(itsPath, xLines);
 		}
 
 		public static int GetInt(string theKey, int theDefault) {
