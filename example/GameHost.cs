@@ -148,9 +148,10 @@ public class GameHost {
 	private void Drag(string theArguments) {
 		int xSpace = theArguments.LastIndexOf(' ');
 		if (xSpace < 0) { throw new ArgumentException("drag takes PATH VALUE"); }
+		string xPath = theArguments.Substring(0, xSpace);
 		float xValue = Number(theArguments.Substring(xSpace + 1));
-		if (!(FindOrFail(theArguments.Substring(0, xSpace)).GetComponent<Slider>() is Slider)) { throw new ArgumentException("not a slider"); }
-		if (!(Usable(theArguments.Substring(0, xSpace)) is Slider xSlider)) { return; }
+		if (FindOrFail(xPath).GetComponent<Slider>() == null) { throw new ArgumentException("not a slider: " + xPath); }
+		if (!(Usable(xPath) is Slider xSlider)) { return; }
 		// The panels lie at the window's top left corner, off the board, so the press reaches no cube.
 		Engine.SetPointer(new Vector3(1f, Screen.height - 1f));
 		Engine.PressMouseButton(0);
