@@ -51,6 +51,7 @@ public class AlphaTextureUtil {
 		else{
 			// If the two textures differ in pixel count the result is null, so callers must check
 			// for it.
+			Object.Destroy( mySimpleCircle );
 			mySimpleCircle = null;
 		}
 

@@ -101,9 +101,13 @@ public class GameCubeController : MonoBehaviour
 
     public void LockCube()
     {
-        // Leaves the phase untouched, so a later FreeCube call still sees OUT or IN.
+        // Keeps OUT or IN and turns FREE into OUT, so a later FreeCube call sees OUT or IN.
         if (enumCubePhase.FREE <= itsPhase && itsPhase != enumCubePhase.SELECT)
         {
+            if (itsPhase == enumCubePhase.FREE)
+            {
+                itsPhase = enumCubePhase.OUT;
+            }
             itsCubeRenderer.material = itsCubeMaterial[itsHeight];
             itsClickProbe.SetActive(false);
         }

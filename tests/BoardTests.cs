@@ -133,6 +133,10 @@ public class BoardTests {
 		Assert.Contains("sound: Free", xSession.Run("click GameField/GameGround"));
 		Assert.Equal(xPlain, CubeColour(xSession, 143));
 		Assert.True(Clickable(xSession, Id(2, 0, 0)));
+		// A free cube that is locked and then freed takes clicks again.
+		xSession.Cube(Id(2, 0, 0)).LockCube();
+		xSession.Cube(Id(2, 0, 0)).FreeCube();
+		Assert.True(Clickable(xSession, Id(2, 0, 0)));
 	}
 
 	[Fact]
