@@ -68,10 +68,9 @@ public class TopCubeMotor : MonoBehaviour {
         //4単位/秒で移動
         while( theMoveX < 2f ){
             // At 4 units per second the 2-unit slide takes 0.5 s out and 0.5 s back, with a 1 s
-            // pause between.
+            // pause between. Clamping keeps a long frame from overshooting past 2 units.
             theMoveX = Mathf.Min( theMoveX + 4f * Time.deltaTime, 2f );
-            // Clamping keeps a long frame from overshooting past 2 units.
-            theMovePosition.x = theBaseX - Mathf.Min( theMoveX, 2f );
+            theMovePosition.x = theBaseX - theMoveX;
             itsTransform.position = theMovePosition;
 		    yield return null;
         }
