@@ -202,7 +202,7 @@ public class GameFieldController : MonoBehaviour {
 		for (xCubeType = 0; xCubeType < 72; xCubeType++) {
 			// Each of the 36 symbols comes up for two of the 72 pairs, which gives four cubes per
 			// symbol.
-			int xCubeSynbol = itsCubeOrder[xCubeType] % 36;
+			int xCubeSymbol = itsCubeOrder[xCubeType] % 36;
 
 			foreach (var v in itsCubes) { v.TestBlocker(); }
 			xCubeIndex = 0;
@@ -254,7 +254,7 @@ public class GameFieldController : MonoBehaviour {
 			}
 
 			xCubeId = xCubeIdTable[xRandomIndex];
-			itsCubes[xCubeId].SetType(xCubeSynbol);
+			itsCubes[xCubeId].SetType(xCubeSymbol);
 			itsCubes[xCubeId].SetPresent(false);
 			// Swap-remove: the last entry fills the gap so the second pick comes only from the
 			// remaining free cubes.
@@ -264,7 +264,7 @@ public class GameFieldController : MonoBehaviour {
 			xRandomIndex = UnityEngine.Random.Range(0, xCubeIndex);
 
 			xCubeId = xCubeIdTable[xRandomIndex];
-			itsCubes[xCubeId].SetType(xCubeSynbol);
+			itsCubes[xCubeId].SetType(xCubeSymbol);
 			itsCubes[xCubeId].SetPresent(false);
 		}
 		return false;

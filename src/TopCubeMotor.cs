@@ -35,8 +35,8 @@ public class TopCubeMotor : MonoBehaviour {
         // The position at activation is the rest point, and every move returns to exactly it.
         itsBasePosition = itsTransform.position;
 
-        GameCubeController myCubeCntaroller = this.GetComponent<GameCubeController>();
-        myCubeCntaroller.SetMoveOutDelegate( MoveOut );
+        GameCubeController myCubeController = this.GetComponent<GameCubeController>();
+        myCubeController.SetMoveOutDelegate( MoveOut );
         itsActiveFlag = true;
     }
 
