@@ -34,7 +34,7 @@ public class AlphaTextureUtil {
 	/// </summary>
 	public static Texture2D ApplyAlpha( Texture2D theBaseTexture, Texture2D theAlphaTexture ){
 
-		Texture2D mySimpleCircle = new Texture2D( theBaseTexture.width, theBaseTexture.height, TextureFormat.RGBA32, false );
+		Texture2D myTexture = new Texture2D( theBaseTexture.width, theBaseTexture.height, TextureFormat.RGBA32, false );
 		Color32[] myBasePixel = theBaseTexture.GetPixels32();
 		Color32[] myAlphaPixel = theAlphaTexture.GetPixels32();
 		// The base's RGB is kept and only its alpha is replaced with 255 minus the mask's red.
@@ -45,16 +45,16 @@ public class AlphaTextureUtil {
 				myBasePixel[ i ].a = (byte)( 255 - myAlphaPixel[ i ].r );
 			}
 
-			mySimpleCircle.SetPixels32( myBasePixel );
-			mySimpleCircle.Apply();
+			myTexture.SetPixels32( myBasePixel );
+			myTexture.Apply();
 		}
 		else{
 			// If the two textures differ in pixel count the result is null, so callers must check
 			// for it.
-			Object.Destroy( mySimpleCircle );
-			mySimpleCircle = null;
+			Object.Destroy( myTexture );
+			myTexture = null;
 		}
 
-		return ( mySimpleCircle );
+		return ( myTexture );
 	}
 }

@@ -291,10 +291,10 @@ public class GameFieldController : MonoBehaviour {
 		// Any proper 144-field string is longer than 140, so the "-" default and the "*" clear
 		// mark are rejected here.
 		if (140 < xValue.Length) {
-			string[] xArray = xValue.Split(',');
+			string[] xFields = xValue.Split(',');
 
-			if (xArray.Length == 144) {
-				int[] xArray2 = new int[144];
+			if (xFields.Length == 144) {
+				int[] xCubeType = new int[144];
 				int[] xSymCnt = new int[36];
 
 				bool xFlag = true;
@@ -302,10 +302,10 @@ public class GameFieldController : MonoBehaviour {
 
 				int xTypeSum = 0;
 				for (int xCubeId = 0; xCubeId < 144; xCubeId++) {
-					if (int.TryParse(xArray[xCubeId], out xArray2[xCubeId])) {
-						if (0 <= xArray2[xCubeId] && xArray2[xCubeId] < 36) {
-							xSymCnt[xArray2[xCubeId]]++;
-							xTypeSum += xArray2[xCubeId];
+					if (int.TryParse(xFields[xCubeId], out xCubeType[xCubeId])) {
+						if (0 <= xCubeType[xCubeId] && xCubeType[xCubeId] < 36) {
+							xSymCnt[xCubeType[xCubeId]]++;
+							xTypeSum += xCubeType[xCubeId];
 						} else {
 							xFlag = false;
 							break;
@@ -321,7 +321,7 @@ public class GameFieldController : MonoBehaviour {
 					// Four of each of the 36 symbols always sums to 4 × (0+1+…+35) = 4 × 630 =
 					// 2520.
 					if (xFlag && xTypeSum == 2520) {
-						for (int xCubeId = 0; xCubeId < 144; xCubeId++) { itsCubes[xCubeId].SetType(xArray2[xCubeId]); }
+						for (int xCubeId = 0; xCubeId < 144; xCubeId++) { itsCubes[xCubeId].SetType(xCubeType[xCubeId]); }
 						xProperFlag = true;
 					}
 				}
@@ -379,8 +379,8 @@ public class GameFieldController : MonoBehaviour {
 			int xSum = 0;
 			Array.Fill(xCount, 0);
 			foreach (var v in itsCubes) {
-				int xx = v.GetFreeType();
-				if (0 <= xx) { xCount[xx]++; }
+				int xFreeType = v.GetFreeType();
+				if (0 <= xFreeType) { xCount[xFreeType]++; }
 			}
 			foreach (var v in xCount) { if (2 <= v) { xSum++; } }
 			if (xSum == 0) {
@@ -635,7 +635,7 @@ public class GameFieldController : MonoBehaviour {
 		itsCubePrefab = null;
 
 		{
-			int xPosZ0;
+			int xBlockerId;
 			// Id 143 is skipped here; it gets an empty blocker list below.
 			for (int xCubeId = 0; xCubeId < 143; xCubeId++) {
 				var xPos = xCubePosition[xCubeId];
@@ -647,28 +647,28 @@ public class GameFieldController : MonoBehaviour {
 				xPosY = xPos.y;
 				xPosZ = xPos.z;
 				if (0 < xPosX) {
-					xPosZ0 = xCubeMap[xPosX - 2, xPosY, xPosZ];
-					if (0 <= xPosZ0) {
-						xBlock[0] = itsCubes[xPosZ0];
+					xBlockerId = xCubeMap[xPosX - 2, xPosY, xPosZ];
+					if (0 <= xBlockerId) {
+						xBlock[0] = itsCubes[xBlockerId];
 					} else if (6 <= xPosY && xPosY <= 8) {
-						xPosZ0 = xCubeMap[xPosX - 2, xPosY - 1, xPosZ];
-						if (0 <= xPosZ0) { xBlock[0] = itsCubes[xPosZ0]; }
-						xPosZ0 = xCubeMap[xPosX - 2, xPosY + 1, xPosZ];
-						if (0 <= xPosZ0) {
-							if (xBlock[0]) { xBlock[1] = itsCubes[xPosZ0]; } else { xBlock[0] = itsCubes[xPosZ0]; }
+						xBlockerId = xCubeMap[xPosX - 2, xPosY - 1, xPosZ];
+						if (0 <= xBlockerId) { xBlock[0] = itsCubes[xBlockerId]; }
+						xBlockerId = xCubeMap[xPosX - 2, xPosY + 1, xPosZ];
+						if (0 <= xBlockerId) {
+							if (xBlock[0]) { xBlock[1] = itsCubes[xBlockerId]; } else { xBlock[0] = itsCubes[xBlockerId]; }
 						} 
 					}
 				}
 				if (xPosX < 28) {
-					xPosZ0 = xCubeMap[xPosX + 2, xPosY, xPosZ];
-					if (0 <= xPosZ0) {
-						xBlock[2] = itsCubes[xPosZ0];
+					xBlockerId = xCubeMap[xPosX + 2, xPosY, xPosZ];
+					if (0 <= xBlockerId) {
+						xBlock[2] = itsCubes[xBlockerId];
 					} else if (6 <= xPosY && xPosY <= 8) {
-						xPosZ0 = xCubeMap[xPosX + 2, xPosY - 1, xPosZ];
-						if (0 <= xPosZ0) { xBlock[2] = itsCubes[xPosZ0]; }
-						xPosZ0 = xCubeMap[xPosX + 2, xPosY + 1, xPosZ];
-						if (0 <= xPosZ0) {
-							if (xBlock[2]) { xBlock[3] = itsCubes[xPosZ0]; } else { xBlock[2] = itsCubes[xPosZ0]; }
+						xBlockerId = xCubeMap[xPosX + 2, xPosY - 1, xPosZ];
+						if (0 <= xBlockerId) { xBlock[2] = itsCubes[xBlockerId]; }
+						xBlockerId = xCubeMap[xPosX + 2, xPosY + 1, xPosZ];
+						if (0 <= xBlockerId) {
+							if (xBlock[2]) { xBlock[3] = itsCubes[xBlockerId]; } else { xBlock[2] = itsCubes[xBlockerId]; }
 						}
 					}
 				}
@@ -677,8 +677,8 @@ public class GameFieldController : MonoBehaviour {
 				if (xPosZ == 3) {
 					xBlock[4] = itsCubes[143];
 				} else {
-					xPosZ0 = xCubeMap[xPosX, xPosY, xPosZ + 1];
-					if (0 <= xPosZ0) { xBlock[4] = itsCubes[xPosZ0]; }
+					xBlockerId = xCubeMap[xPosX, xPosY, xPosZ + 1];
+					if (0 <= xBlockerId) { xBlock[4] = itsCubes[xBlockerId]; }
 				}
 
 				itsCubes[xCubeId].SetBlocker(xBlock);

@@ -21,7 +21,7 @@ public class SettingManager : MonoBehaviour {
 
     private void Awake(){
         //Sprite取得
-        Sprite[] mySlabel = GameSpriteProvider.GetButton();
+        Sprite[] myButtonImage = GameSpriteProvider.GetButton();
         Sprite[] myCubeFaceLabel = GameSpriteProvider.GetCubeFaceName();
         Sprite myUiFrame = GameSpriteProvider.GetUiFrame();
         // The scene hierarchy must contain these child paths; if one is missing, Find returns null
@@ -50,13 +50,13 @@ public class SettingManager : MonoBehaviour {
 		itsAudioVolumeSetting = this.GetComponent<AudioVolumeSettingSd>();
         GameObject myAudioCloseButton = myAudioPanel.transform.Find( "CloseButtonA" ).gameObject;
         // All three close buttons take the same button sprite set with the value 32.
-        UiSpriteUtil.SetupButtonS( myAudioCloseButton.transform, mySlabel, 32 );
+        UiSpriteUtil.SetupButtonS( myAudioCloseButton.transform, myButtonImage, 32 );
 
         //ウインドウサイズ設定
         myWinSizePanel.GetComponent<Image>().sprite = myUiFrame;
         myWinSizePanel.transform.Find( "WinSizeLabel" ).GetComponent<Image>().sprite = GameSpriteProvider.GetWinSizeLabel();
         GameObject myWinSizeCloseButton = myWinSizePanel.transform.Find( "CloseButtonW" ).gameObject;
-        UiSpriteUtil.SetupButtonS( myWinSizeCloseButton.transform, mySlabel, 32 );
+        UiSpriteUtil.SetupButtonS( myWinSizeCloseButton.transform, myButtonImage, 32 );
         itsWinSizeSelector = this.GetComponent<ScreenSizeSelectorTg>();
 
         //構成表示設定
@@ -68,7 +68,7 @@ public class SettingManager : MonoBehaviour {
         myOtherPanel.transform.Find( "CubeFaceToggle3/Label" ).GetComponent<Image>().sprite = myCubeFaceLabel[ 2 ];
         myOtherPanel.transform.Find( "CubeFaceToggle4/Label" ).GetComponent<Image>().sprite = myCubeFaceLabel[ 3 ];
         GameObject myOtherCloseButton = myOtherPanel.transform.Find( "CloseButtonS" ).gameObject;
-        UiSpriteUtil.SetupButtonS( myOtherCloseButton.transform, mySlabel, 32 );
+        UiSpriteUtil.SetupButtonS( myOtherCloseButton.transform, myButtonImage, 32 );
         itsCubeFaceManager = this.GetComponent<CubeFaceManager>();
 	}
 
