@@ -35,27 +35,27 @@ public class CameraBackgroundFader : MonoBehaviour {
 	/// フェードシーケンス
 	/// </summary>
 	private IEnumerator FadeSequence( Color theTargetColor, float theFadeTime ){
-		Camera theCamera = GetComponent<Camera>();
-        Color theStartColor = theCamera.backgroundColor;
-        float theStartTime = Time.time;
+		Camera myCamera = GetComponent<Camera>();
+        Color myStartColor = myCamera.backgroundColor;
+        float myStartTime = Time.time;
 
 		yield return null;
         yield return null;
 
 		while( true ){
             yield return null;
-            float theTimeCount = Time.time - theStartTime;
-            if( theTimeCount < theFadeTime ){
+            float myTimeCount = Time.time - myStartTime;
+            if( myTimeCount < theFadeTime ){
                 // Progress is based on time, not per-frame steps, so a frame-rate change does not
                 // alter the duration.
-                theCamera.backgroundColor = Color.Lerp( theStartColor, theTargetColor, theTimeCount / theFadeTime );
+                myCamera.backgroundColor = Color.Lerp( myStartColor, theTargetColor, myTimeCount / theFadeTime );
             }
             else{
                 break;
             }
         }
 
-        theCamera.backgroundColor = theTargetColor;
+        myCamera.backgroundColor = theTargetColor;
 		itsBusyFlag = false;
     }
 }

@@ -29,13 +29,13 @@ public class GameTitleAction : MonoBehaviour {
   }
 
   private IEnumerator VersionSequence ( ) {
-    TextMeshProUGUI theVersionText =
+    TextMeshProUGUI tVersionText =
                transform.Find ("VersionText").GetComponent <TextMeshProUGUI> ( );
-    Color theBaseColor = theVersionText.color;
-    Color theTargetColor = new Color (0.6f, 0.6f, 0.6f);
+    Color tBaseColor = tVersionText.color;
+    Color tTargetColor = new Color (0.6f, 0.6f, 0.6f);
     float tRate;
 
-    theVersionText.text = Application.version;
+    tVersionText.text = Application.version;
 
     // The version label stays at full colour for 60 seconds, then fades to grey over 10 seconds in
     // 0.2-second steps.
@@ -44,10 +44,10 @@ public class GameTitleAction : MonoBehaviour {
     while (true) {
       tRate = (Time.time - tStartTime) / 10.0f;
       if (tRate < 1.0f) {
-        theVersionText.color =
-          Color.Lerp (theBaseColor, theTargetColor, tRate);
+        tVersionText.color =
+          Color.Lerp (tBaseColor, tTargetColor, tRate);
       } else {
-        theVersionText.color = theTargetColor;
+        tVersionText.color = tTargetColor;
         break;
       }
       yield return new WaitForSeconds (0.2f);

@@ -100,8 +100,8 @@ public class LoopAudio : MonoBehaviour {
 	/// 再生シーケンス
 	/// </summary>
 	private IEnumerator PlaySequence(){
-        int theLoopCount = 0;
-        int theCurrentTime = 0;
+        int myLoopCount = 0;
+        int myCurrentTime = 0;
 
 		//再生開始
 		itsAudioSource.Play();
@@ -136,16 +136,16 @@ public class LoopAudio : MonoBehaviour {
             //停止チェック
 			if( isActive ){
                 //サンプル位置が戻ったらループとして検出
-                int theTimeSamples = itsAudioSource.timeSamples;
+                int myTimeSamples = itsAudioSource.timeSamples;
                 // A sample position lower than last frame's means the clip wrapped, which counts
                 // as one loop, starting at 1.
-                if( theTimeSamples < theCurrentTime ){
-                    theLoopCount += 1;
+                if( myTimeSamples < myCurrentTime ){
+                    myLoopCount += 1;
 				    if( itsLoopSignal != null ){
-                    	itsLoopSignal( theLoopCount );
+                    	itsLoopSignal( myLoopCount );
 				    }
                 }
-                theCurrentTime = theTimeSamples;
+                myCurrentTime = myTimeSamples;
 
 			    yield return null;
 			}

@@ -79,19 +79,19 @@ public class ResultDisplay : MonoBehaviour {
   /// Flashes the cover at half alpha for 0.1 seconds, then fades it out over about 0.1 seconds.
   /// </summary>
   private IEnumerator DeadendSequence ( ) {
-    Image theImage = itsDeadendCover.GetComponent <Image> ( );
-    Color theColor = theImage.color;
-    float theAlpha = 0.5f;
-    theColor.a = theAlpha;
-    theImage.color = theColor;
+    Image tImage = itsDeadendCover.GetComponent <Image> ( );
+    Color tColor = tImage.color;
+    float tAlpha = 0.5f;
+    tColor.a = tAlpha;
+    tImage.color = tColor;
 
     itsDeadendCover.SetActive (true);
     yield return new WaitForSeconds (0.1f);
 
-    while (0 < theAlpha) {
-      theAlpha -= Time.deltaTime * 5;
-      theColor.a = Mathf.Max (theAlpha, 0);
-      theImage.color = theColor;
+    while (0 < tAlpha) {
+      tAlpha -= Time.deltaTime * 5;
+      tColor.a = Mathf.Max (tAlpha, 0);
+      tImage.color = tColor;
       yield return null;
     }
     itsDeadendCover.SetActive (false);

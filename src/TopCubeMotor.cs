@@ -58,30 +58,30 @@ public class TopCubeMotor : MonoBehaviour {
 	/// </summary>
 	IEnumerator MoveOutSequence(){
 
-        Vector3 theMovePosition = itsBasePosition;
-        float theBaseX = itsBasePosition.x;
-        float theMoveX = 0f;
+        Vector3 myMovePosition = itsBasePosition;
+        float myBaseX = itsBasePosition.x;
+        float myMoveX = 0f;
 
         //ロックされるので少し後から動かす
         yield return null;
 
         //4単位/秒で移動
-        while( theMoveX < 2f ){
+        while( myMoveX < 2f ){
             // At 4 units per second the 2-unit slide takes 0.5 s out and 0.5 s back, with a 1 s
             // pause between. Clamping keeps a long frame from overshooting past 2 units.
-            theMoveX = Mathf.Min( theMoveX + 4f * Time.deltaTime, 2f );
-            theMovePosition.x = theBaseX - theMoveX;
-            itsTransform.position = theMovePosition;
+            myMoveX = Mathf.Min( myMoveX + 4f * Time.deltaTime, 2f );
+            myMovePosition.x = myBaseX - myMoveX;
+            itsTransform.position = myMovePosition;
 		    yield return null;
         }
 
         //移動して止まって元に戻す
         yield return new WaitForSeconds( 1.0f );
 
-        while( 0f < theMoveX ){
-            theMoveX -= 4f * Time.deltaTime;
-            theMovePosition.x = theBaseX - Mathf.Max( theMoveX, 0f );
-            itsTransform.position = theMovePosition;
+        while( 0f < myMoveX ){
+            myMoveX -= 4f * Time.deltaTime;
+            myMovePosition.x = myBaseX - Mathf.Max( myMoveX, 0f );
+            itsTransform.position = myMovePosition;
 		    yield return null;
         }
 
