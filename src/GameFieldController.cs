@@ -641,7 +641,7 @@ public class GameFieldController : MonoBehaviour {
 				var xPos = xCubePosition[xCubeId];
 				GameCubeController[] xBlock = new GameCubeController[5];
 				// Slots 0-1 hold left neighbours, 2-3 right ones, 4 the cube above.
-				Array.Fill(xBlock, (GameCubeController)null);
+				Array.Fill(xBlock, null);
 
 				xPosX = xPos.x;
 				xPosY = xPos.y;
@@ -687,7 +687,7 @@ public class GameFieldController : MonoBehaviour {
 
 		{
 			GameCubeController[] xBlocker = new GameCubeController[5];
-			Array.Fill(xBlocker, (GameCubeController)null);
+			Array.Fill(xBlocker, null);
 			itsCubes[143].SetBlocker(xBlocker);
 		}
 

@@ -16,7 +16,7 @@ public class GameTitleAction : MonoBehaviour {
   /// Resting place and size the title shrinks to after MoveTitle.
   /// </summary>
   private readonly Vector2 itsStablePosition
-                             = new Vector3 (-412.0f, 275.0f);
+                             = new Vector2 (-412.0f, 275.0f);
   private readonly float itsStableWidth = 126.0f;
   private readonly float itsStableHeight = 40.0f;
 

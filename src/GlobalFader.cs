@@ -237,8 +237,7 @@ public class GlobalFader : MonoBehaviour {
 
 		while( myRate < 1 ){
 			myRate += itsFadeSpeed * Time.deltaTime;
-			Color myColor = Color.Lerp( myBaseColor, itsFadeColor, myRate );
-			itsImage.color = myColor;
+			itsImage.color = Color.Lerp( myBaseColor, itsFadeColor, myRate );
 			yield return null;
 		}
 
@@ -267,7 +266,7 @@ public class GlobalFader : MonoBehaviour {
 		itsDefaultColorFlag = true;
 		// The color is only applied while the screen is still fully covered at start, up to the
 		// DELAY phase.
-		if( (int)itsPhase <= (int)enumFaderPhase.DELAY && itsInstance ){
+		if( itsPhase <= enumFaderPhase.DELAY && itsInstance ){
 			itsInstance.itsImage.color = itsDefaultColor;
 		}
 	}
@@ -278,7 +277,7 @@ public class GlobalFader : MonoBehaviour {
 	public static void SetStartAction( float theFadeTime, System.Action theOpenSignal, System.Action theDoneSignal ){
         // Start actions can only be registered before Start runs (before DELAY); later calls are
         // ignored.
-        if( (int)itsPhase < (int)enumFaderPhase.DELAY ){
+        if( itsPhase < enumFaderPhase.DELAY ){
             itsStartFadeInTime = theFadeTime;
             itsOpenSignal = theOpenSignal;
             itsDoneSignal = theDoneSignal;
@@ -286,7 +285,7 @@ public class GlobalFader : MonoBehaviour {
     }
 
 	public static void SetStartAction( float theFadeTime, System.Action theDoneSignal, bool theQuickStartFlag = false ){
-        if( (int)itsPhase < (int)enumFaderPhase.DELAY ){
+        if( itsPhase < enumFaderPhase.DELAY ){
             itsStartFadeInTime = theFadeTime;
             itsOpenSignal = null;
             itsDoneSignal = theDoneSignal;
@@ -298,7 +297,7 @@ public class GlobalFader : MonoBehaviour {
 	/// 終了デリゲートの登録
 	/// </summary>
 	public static void SetStartDelegate( System.Action theDoneSignal ){
-		if( (int)itsPhase < (int)enumFaderPhase.DELAY ){
+		if( itsPhase < enumFaderPhase.DELAY ){
 			itsDoneSignal = theDoneSignal;
 		}
 	}

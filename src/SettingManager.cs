@@ -34,10 +34,9 @@ public class SettingManager : MonoBehaviour {
         itsSubPanel[ 1 ] = myWinSizePanel;
         itsSubPanel[ 2 ] = myOtherPanel;
 
-		GameObject myPanel = this.transform.Find( "SettingPanel" ).gameObject;
-        myPanel.GetComponent<Image>().sprite = GameSpriteProvider.GetPlane();
+        itsPanel.GetComponent<Image>().sprite = GameSpriteProvider.GetPlane();
         Sprite[] myToggleImage = GameSpriteProvider.GetToggle();
-        UiSpriteUtil.SetupTogglesT( myPanel.transform, myToggleImage );
+        UiSpriteUtil.SetupTogglesT( itsPanel.transform, myToggleImage );
 
         //音量設定
         myAudioPanel.GetComponent<Image>().sprite = myUiFrame;
