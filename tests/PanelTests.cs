@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The panel jobs of issue 5, each played through the start with the README's input lines.
+/// The panel jobs, each played through the start with the README's input lines.
 /// </summary>
 public class PanelTests {
 
