@@ -26,7 +26,7 @@ namespace UnityEngine {
 		internal bool itsDone;
 
 		internal void Step() {
-			itsFrame = Time.frameCount;
+			itsFrame = Time.itsFrameCount;
 			if (itsRoutine.MoveNext()) {
 				itsWakeTime = itsRoutine.Current is WaitForSeconds xWait ? Time.itsTime + xWait.itsSeconds : 0;
 			} else {
@@ -42,8 +42,6 @@ namespace UnityEngine {
 		public static float time => (float)itsTime;
 
 		public static float deltaTime => Engine.frameTime;
-
-		public static int frameCount => itsFrameCount;
 	}
 
 	public static class Engine {
@@ -83,7 +81,7 @@ namespace UnityEngine {
 				if (xBehaviour.isActiveAndEnabled && xBehaviour.itsStarted) { Call(xBehaviour, "Update"); }
 			}
 			foreach (var xCoroutine in itsCoroutines.ToArray()) {
-				if (!xCoroutine.itsDone && xCoroutine.itsOwner && xCoroutine.itsFrame != Time.frameCount
+				if (!xCoroutine.itsDone && xCoroutine.itsOwner && xCoroutine.itsFrame != Time.itsFrameCount
 						&& xCoroutine.itsWakeTime <= Time.itsTime + 1e-6) {
 					xCoroutine.Step();
 				}

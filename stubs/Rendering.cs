@@ -7,7 +7,7 @@ namespace UnityEngine {
 
 	public enum TextureFormat { RGBA32 }
 
-	public enum SpriteMeshType { FullRect, Tight }
+	public enum SpriteMeshType { FullRect }
 
 	public class Shader : Object {
 		public static Shader Find(string theName) {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -31,7 +32,7 @@ public class InputRuleTests {
 		string xTaker = "";
 		var xCamera = new GameObject("Main Camera", typeof(Camera));
 		var xMaster = new GameObject("GameMaster", typeof(MouseClickDispatcher));
-		var xRoots = new System.Collections.Generic.List<GameObject> { xCamera, xMaster };
+		var xRoots = new List<GameObject> { xCamera, xMaster };
 		foreach (var (xName, xType, xHeight) in new[] { ("top", theTop, 2f), ("middle", theMiddle, 1f), ("bottom", theBottom, 0f) }) {
 			var xBox = new GameObject(xName, typeof(BoxCollider), typeof(MouseClickReceiver));
 			xBox.transform.localPosition = new Vector3(0f, xHeight, 0f);
